@@ -16,8 +16,6 @@ namespace Demands.Admin.Tests;
 /// </summary>
 public class JobTests
 {
-    private const string DocumentId = "3f2a6c1e-8b4d-4e5f-9a7b-1c2d3e4f5a6b";
-
     [Fact]
     public void Register_resolves_every_part_with_the_configured_base_url()
     {
@@ -74,8 +72,8 @@ public class JobTests
 
     [Theory]
     [InlineData("demands.checkEmail", """{"email":"a b@x.ru"}""", "/api/v2/admin/CheckEmail?email=a%20b%40x.ru")]
-    [InlineData("demands.checkNotifications", $$"""{"employeeId":"{{DocumentId}}"}""", $"/api/v2/admin/CheckNotifications?employeeId={DocumentId}")]
-    [InlineData("demands.updateSearchIndex", $$"""{"id":"{{DocumentId}}"}""", $"/api/v2/admin/UpdateSearchIndex?id={DocumentId}")]
+    [InlineData("demands.checkNotifications", $$"""{"employeeId":"{{Module.DocumentId}}"}""", $"/api/v2/admin/CheckNotifications?employeeId={Module.DocumentId}")]
+    [InlineData("demands.updateSearchIndex", $$"""{"id":"{{Module.DocumentId}}"}""", $"/api/v2/admin/UpdateSearchIndex?id={Module.DocumentId}")]
     public async Task Form_check_fills_its_path_from_the_posted_field(string actionId, string body, string pathAndQuery)
     {
         var module = new Module();
@@ -108,10 +106,10 @@ public class JobTests
     [Fact]
     public async Task Download_action_answers_the_document_url()
     {
-        var result = await new Module().RunAsync("demands.downloadDocument", $$"""{"id":"{{DocumentId}}","hideText":true}""");
+        var result = await new Module().RunAsync("demands.downloadDocument", $$"""{"id":"{{Module.DocumentId}}","hideText":true}""");
 
         Assert.Equal(200, result.StatusCode);
-        Assert.Equal($"/admin/api/v1/documents/download?id={DocumentId}&hideText=true",
+        Assert.Equal($"/admin/api/v1/documents/download?id={Module.DocumentId}&hideText=true",
             Assert.IsType<FileDownloadUrl>(result.Value).Url);
     }
 
@@ -123,11 +121,11 @@ public class JobTests
             Answer = _ => new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent("""{"title":"Заявка 1"}""") }
         };
 
-        var file = Assert.IsType<FileContentResult>(await module.Controller().Download(Guid.Parse(DocumentId), hideText: true));
+        var file = Assert.IsType<FileContentResult>(await module.Controller().Download(Guid.Parse(Module.DocumentId), hideText: true));
 
-        Assert.Equal($"{Module.BaseUrl}/api/v2/documents/getDetails?id={DocumentId}",
+        Assert.Equal($"{Module.BaseUrl}/api/v2/documents/getDetails?id={Module.DocumentId}",
             Assert.Single(module.Requests).RequestUri!.ToString());
-        Assert.Equal($"document_{DocumentId}.json", file.FileDownloadName);
+        Assert.Equal($"document_{Module.DocumentId}.json", file.FileDownloadName);
         Assert.Equal("""{"title":"****** 1"}""", Encoding.UTF8.GetString(file.FileContents));
     }
 }

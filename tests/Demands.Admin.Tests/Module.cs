@@ -16,6 +16,7 @@ namespace Demands.Admin.Tests;
 internal sealed class Module
 {
     public const string BaseUrl = "http://solo.test";
+    public const string DocumentId = "3f2a6c1e-8b4d-4e5f-9a7b-1c2d3e4f5a6b";
 
     public Module()
     {

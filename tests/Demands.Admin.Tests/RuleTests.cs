@@ -10,8 +10,6 @@ namespace Demands.Admin.Tests;
 public class RuleTests
 {
     private const string PlannedVacations = "demands.refreshPlannedVacations";
-    private const string DocumentId = "3f2a6c1e-8b4d-4e5f-9a7b-1c2d3e4f5a6b";
-
     [Theory]
     [InlineData(404, "", 409, "Обновление отпусков недоступно в этой версии Solo.")]
     [InlineData(401, "", 401, "Нет прав для обновления отпусков в Solo.")]
@@ -83,8 +81,8 @@ public class RuleTests
     [InlineData("{}", null)]
     [InlineData("""{"id":42}""", null)]
     [InlineData("""{"id":"00000000-0000-0000-0000-000000000000"}""", null)]
-    [InlineData($$"""{"ID":"{{DocumentId}}"}""", "false")]
-    [InlineData($$"""{"id":"{{DocumentId}}","hideText":"true"}""", "false")]
+    [InlineData($$"""{"ID":"{{Module.DocumentId}}"}""", "false")]
+    [InlineData($$"""{"id":"{{Module.DocumentId}}","hideText":"true"}""", "false")]
     public async Task Download_action_reads_id_and_hide_text(string body, string? hideText)
     {
         var result = await new Module().RunAsync("demands.downloadDocument", body);
@@ -95,7 +93,7 @@ public class RuleTests
             return;
         }
 
-        Assert.Equal($"/admin/api/v1/documents/download?id={DocumentId}&hideText={hideText}",
+        Assert.Equal($"/admin/api/v1/documents/download?id={Module.DocumentId}&hideText={hideText}",
             Assert.IsType<FileDownloadUrl>(result.Value).Url);
     }
 
@@ -107,7 +105,7 @@ public class RuleTests
         Assert.IsType<BadRequestObjectResult>(await module.Controller().Download(null));
         Assert.IsType<BadRequestObjectResult>(await module.Controller().Download(Guid.Empty));
         Assert.Empty(module.Requests);
-        var failure = Assert.IsType<ObjectResult>(await module.Controller().Download(Guid.Parse(DocumentId)));
+        var failure = Assert.IsType<ObjectResult>(await module.Controller().Download(Guid.Parse(Module.DocumentId)));
         Assert.Equal(502, failure.StatusCode);
     }
 
@@ -119,7 +117,7 @@ public class RuleTests
             Answer = _ => new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent("""{"title":"Заявка"}""") }
         };
 
-        var file = Assert.IsType<FileContentResult>(await module.Controller().Download(Guid.Parse(DocumentId)));
+        var file = Assert.IsType<FileContentResult>(await module.Controller().Download(Guid.Parse(Module.DocumentId)));
 
         Assert.Equal("""{"title":"Заявка"}""", System.Text.Encoding.UTF8.GetString(file.FileContents));
     }
