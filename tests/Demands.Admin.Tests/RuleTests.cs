@@ -10,6 +10,7 @@ namespace Demands.Admin.Tests;
 public class RuleTests
 {
     private const string PlannedVacations = "demands.refreshPlannedVacations";
+
     [Theory]
     [InlineData(404, "", 409, "Обновление отпусков недоступно в этой версии Solo.")]
     [InlineData(401, "", 401, "Нет прав для обновления отпусков в Solo.")]
