@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Http;
-using Demands.Admin;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using System.Text;

@@ -1,5 +1,3 @@
-using System.Threading;
-using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Demands.Admin.Internal;
 using Solo.Admin.SDK.Services;
