@@ -1,6 +1,7 @@
 using System.Text.Json;
 using Demands.Admin.Http;
 using Demands.Admin.Manifest;
+using Microsoft.AspNetCore.Http;
 using Solo.Admin.SDK;
 using Solo.Admin.SDK.OperationResults;
 using Solo.Admin.SDK.Records;
@@ -81,7 +82,7 @@ public sealed class DemandsOperationHandler(ILogger<DemandsOperationHandler> log
 
     private static ValueTask<AdminOperationResult> BadRequest(string message)
     {
-        return new ValueTask<AdminOperationResult>(AdminOperationResult.Json(message, 400));
+        return new ValueTask<AdminOperationResult>(AdminOperationResult.Json(message, StatusCodes.Status400BadRequest));
     }
 
     /// <summary>
