@@ -1,4 +1,3 @@
-using Microsoft.Extensions.Logging;
 using Demands.Admin.Internal;
 using Solo.Admin.SDK.Services;
 
